@@ -1,0 +1,536 @@
+using System;
+using System.Collections.Generic;
+using AcessoDados;
+using System.Data;
+using System.Windows.Forms;
+using System.Drawing.Printing;
+using System.Printing;
+using System.Xml.Xsl;
+using System.Xml.XPath;
+using ImportaNFe.Modelo;
+using System.Security.Cryptography.X509Certificates;
+
+
+namespace ImportaNFe
+{
+    public partial class ImportaNFe : Form
+    {
+        /// <summary>
+        /// Formats a CPF or CNPJ digit string. Input over 11 characters takes the 14-digit mask, so
+        /// "12345678000195" gives "12.345.678/0001-95". Otherwise "12345678901" gives
+        /// "123.456.789-01". The zeros in each mask restore leading zeros lost in parsing.
+        /// </summary>
+        string formataCpf(string cpf)
+        {
+            string cpfOut = "";
+            long cpfFormatado = 0;
+            // Any non-digit, including an already punctuated number, makes parsing fail and yields
+            // an all-zero mask. Empty input returns "". A null cpf throws at the Length check.
+            if (!Int64.TryParse(cpf, out cpfFormatado))
+            {
+                cpfFormatado = 0;
+            }
+
+            // The choice rests on the raw string length, not on the digit count.
+            if (cpf.Length > 11)
+            {
+                cpfOut = String.Format("{0:00\\.000\\.000\\/0000\\-00}", cpfFormatado);
+            }
+            else if (cpf != "")
+            {
+                cpfOut = String.Format("{0:000\\.000\\.000\\-00}", cpfFormatado);
+            }
+            else
+            {
+                cpfOut = "";
+            }
+
+
+            return cpfOut;
+        }
+
+        /// <summary>
+        /// Always returns a mask. Empty or non-numeric input gives "00.000-000", and "01310100"
+        /// gives "01.310-100".
+        /// </summary>
+        string formataCep(string cep)
+        {
+            string cepOut = "";
+            long cepFormatado = 0;
+            Int64.TryParse(cep, out cepFormatado);
+
+            cepOut = String.Format("{0:00\\.000\\-000}", cepFormatado);
+            return cepOut;
+        }
+
+        /// <summary>
+        /// Writes instalment posicao into the numbered columns NumeroN, VencimentoN and ValorN.
+        /// Position "1" adds the row and later positions update it, so "1" must be written first
+        /// for each invoice.
+        /// </summary>
+        void inserePagamentos(string nota, string valor, string Data, string Numero, string posicao, int serie)
+        {
+            string VENCIMENTO = "Numero" + posicao;
+            string Vencimento = "Vencimento" + posicao;
+            string Valor = "Valor" + posicao;
+            if (Numero.Length > 10)
+            {
+                Numero = Numero.Substring(0, 10);
+            }
+            String SQL;
+            DataSet ds = new DataSet();
+            try
+            {
+                if (posicao == "1")
+                {
+                    // A non-numeric nota throws here, and the error reaches only the log.
+                    ds = ConexaoS.Get_DS("SELECT NotaFiscal," + VENCIMENTO + "," + Vencimento + "," + Valor + "  FROM Faturamento_NotaFiscal_Vencimento WHERE (((NotaFiscal)=" + Int64.Parse(nota).ToString() + "));");
+                    DataRow r = ds.Tables[0].NewRow();
+
+                    // The key comes from the field numNf, not from the nota argument.
+                    r["NotaFiscal"] = numNf;
+                    r[VENCIMENTO.ToString()] = Numero;
+                    r[Vencimento.ToString()] = Data;
+                    // Stored as text with a comma decimal, so "150.75" becomes "150,75".
+                    r[Valor.ToString()] = valor.Replace(".", ",");
+                    ds.Tables[0].Rows.Add(r);
+                    String x = ConexaoS.Set_DS(ds.Tables[0]);
+                    // Set_DS signals success with this exact text. Any other text is treated as an
+                    // error message.
+                    if (x != "Salvo com sucesso")
+                    {
+                        log.Text = x;
+                    }
+                }
+                else
+                {
+                    // Column names come from posicao. Single quotes in values are doubled so they
+                    // stay inside the SQL string literals.
+                    SQL = ("UPDATE Faturamento_NotaFiscal_Vencimento SET Faturamento_NotaFiscal_Vencimento.Numero" + posicao + " = '"
+                          + Numero.Replace("'", "''") + "', Faturamento_NotaFiscal_Vencimento.Vencimento" + posicao + " ='" + Data.Replace("'", "''") + "', Faturamento_NotaFiscal_Vencimento.Valor" + posicao + " = '"
+                          + valor.Replace(".", ",").Replace("'", "''") + "' WHERE (((Faturamento_NotaFiscal_Vencimento.NotaFiscal)=" + Int64.Parse(numNf).ToString() + "));");
+                    String x = ConexaoS.Exec_SQL(SQL);
+                    if (x != "OK")
+                    {
+                        log.Text = x;
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                // Failures are only logged and never rethrown, so the caller cannot tell that an
+                // instalment was not saved.
+                log.Text = ex.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Sets CondicaoPagamentoN to dias on the invoice row for numNf. Parsing pos and dias as
+        /// numbers puts only digits into the SQL. A non-numeric value throws and is logged without
+        /// the message box.
+        /// </summary>
+        void updateNFePagamento(string dias, string pos)
+        {
+            String SQL = "";
+
+            try
+            {
+                SQL = "UPDATE Faturamento_NotaFiscal SET Faturamento_NotaFiscal.CondicaoPagamento" + Int32.Parse(pos).ToString() + " = " + Int64.Parse(dias).ToString() + " WHERE (((Faturamento_NotaFiscal.Código)=" + Int64.Parse(numNf).ToString() + "));";
+                String x = ConexaoS.Exec_SQL(SQL);
+                if (x != "OK")
+                {
+                    log.Text = x;
+                    MessageBox.Show("Erro ao inserir pagamentos", "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Text = ex.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Counts days inclusively, so equal dates give "1" and consecutive days give "2". Dates
+        /// are parsed with the current culture, and unreadable ones throw.
+        /// </summary>
+        private string contarData(string dtInicial, string dtFinal)
+        {
+            return ((Convert.ToDateTime(dtFinal) - Convert.ToDateTime(dtInicial)).Days + 1).ToString();
+        }
+
+        /// <summary>
+        /// Adds a reference of Tipo 5 keyed by numNf, which must already hold the invoice number.
+        /// The CodigoNFe, Tipo and UF arguments are not stored, and UF is written as 0.
+        /// </summary>
+        void insereCupomRef(string mod, string nECF, string nCOO, string CodigoNFe, string Tipo,
+            string ChaveEletronica, string UF, string AnoMes, string CNPJemit, string IEemit, string serie, string NF)
+        {
+            DataSet ds = new DataSet();
+            try
+            {
+                ds = ConexaoS.Get_DS("SELECT CodigoNFe, Tipo, ChaveEletronica, UF, AnoMes, CNPJemit, IEemit, [mod], serie, NF, nECF, COO FROM Faturamento_NotaFiscal_Referencia WHERE (((Codigo)=1236456789));");
+                DataRow r = ds.Tables[0].NewRow();
+
+                r["CodigoNFe"] = numNf;
+                r["Tipo"] = 5;
+                r["ChaveEletronica"] = ChaveEletronica;
+                r["UF"] = 0;
+                r["AnoMes"] = AnoMes;
+                r["CNPJemit"] = CNPJemit;
+                r["IEemit"] = IEemit;
+                r["serie"] = serie;
+
+                // Empty or non-numeric NF is stored as 0.
+                if (NF == "") NF = "0";
+                int iNF = 0;
+                Int32.TryParse(NF, out iNF);
+                r["NF"] = iNF;
+                r["mod"] = mod;
+                r["nECF"] = nECF;
+                r["COO"] = nCOO;
+
+                ds.Tables[0].Rows.Add(r);
+                String x = ConexaoS.Set_DS(ds.Tables[0]);
+                if (x != "Salvo com sucesso")
+                {
+                    log.Text = x;
+                    MessageBox.Show("Erro ao inserir Documentos referente", "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Builds numNf from the series and invoice number, then adds a reference of Tipo 1 under
+        /// it. numNf is a form field, so this also changes the key used by insereCupomRef,
+        /// inserePagamentos and updateNFePagamento.
+        /// </summary>
+        void insereNFeRef(string CodigoNFe, string ChaveEletronica, int serie)
+        {
+            // Remapping happens only when config.Serie is 1. Series are compared as text from
+            // Serie7 down, and the first match wins. An unmatched series of two or more digits
+            // becomes 8, while single digits stay.
+            if (config.Serie == 1)
+            {
+                if (config.Serie7 == serie.ToString())
+                {
+                    serie = 7;
+                }
+                else if (config.Serie6 == serie.ToString())
+                {
+                    serie = 6;
+                }
+                else if (config.Serie5 == serie.ToString())
+                {
+                    serie = 5;
+                }
+                else if (config.Serie4 == serie.ToString())
+                {
+                    serie = 4;
+                }
+                else
+                {
+                    if (serie.ToString().Length > 1) serie = 8;
+                }
+            }
+            else
+            {
+                if (serie.ToString().Length > 1) serie = 8;
+            }
+
+
+            CodigoNFe = CodigoNFe.Trim();
+            // The result is "55", then the series, then CodigoNFe left-padded with zeros to 6
+            // digits. Series 1 and "123" give "551000123". A CodigoNFe longer than 6 gets no
+            // padding.
+            int m = 6 - CodigoNFe.Length;
+            numNf = 55 + serie.ToString();
+            for (int i = 0; i < m; i++)
+            {
+                // Adding int 0 to a string appends the character "0".
+                numNf += 0;
+            }
+            numNf += CodigoNFe.Trim();
+            DataSet ds = new DataSet();
+            try
+            {
+                ds = ConexaoS.Get_DS("SELECT CodigoNFe, Tipo, ChaveEletronica, UF, [mod], NF, nECF, COO FROM Faturamento_NotaFiscal_Referencia WHERE (((Codigo)=1236456789));");
+                DataRow r = ds.Tables[0].NewRow();
+
+                r["CodigoNFe"] = numNf;
+                r["Tipo"] = 1;
+                r["ChaveEletronica"] = ChaveEletronica;
+                r["UF"] = 0;
+                r["NF"] = 0;
+                r["nECF"] = 0;
+                r["COO"] = 0;
+
+                ds.Tables[0].Rows.Add(r);
+                String x = ConexaoS.Set_DS(ds.Tables[0]);
+                if (x != "Salvo com sucesso")
+                {
+                    log.Text = x;
+                    MessageBox.Show("Erro ao inserir Documentos referente", "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void button3_Click(object sender, EventArgs e)
+        {
+            // Clears the shared flag before opening the editor. Show is modeless, so this returns
+            // at once and each click opens another window.
+            ImpostosEdit.mudaImpostos = false;
+            Edita_Impostos tela = new Edita_Impostos();
+            tela.Show();
+        }
+
+        /// <summary>
+        /// Returns vbc as a percentage of vtotal, rounded to 5 places. vtotal "200" and vbc "50"
+        /// give "25". Parsing follows the current culture.
+        /// </summary>
+        string regra3(string vtotal, string vbc)
+        {
+            // Only these spellings of zero are caught. Another, such as "0,0", leads to a division
+            // by zero below.
+            if ((vtotal == "0,00" || vbc == "0,00" || vtotal == "0.00" || vbc == "0.00" || vtotal == "0") || vbc == "0")
+            {
+                return vtotal = "0";
+            }
+            else
+            {
+                try
+                {
+                    vtotal = Math.Round((Convert.ToDecimal(vbc) * 100) / Convert.ToDecimal(vtotal), 5).ToString();
+                }
+                catch { }
+                return vtotal;
+            }
+        }
+
+        /// <summary>
+        /// Returns 100 plus the margin of vbc over vtotal plus vIPI, rounded to 2 places. 100, 165
+        /// and 10 give 165/110 = 1.5, a margin of 50 and the result "150". Errors, including a zero
+        /// divisor, are not caught here.
+        /// </summary>
+        string acharMVA(string vtotal, string vbc, string vIPI)
+        {
+            if ((vtotal == "0.00" || vbc == "0.00") || vbc == "0")
+            {
+                return vtotal = "0";
+            }
+            else
+            {
+                vtotal = Math.Round(((Convert.ToDecimal(vbc) / (Convert.ToDecimal(vtotal) + Convert.ToDecimal(vIPI))) - 1) * 100, 2).ToString();
+                return (Convert.ToDecimal(vtotal) + 100).ToString();
+            }
+        }
+
+        private void openFileDialog1_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ImportaNFe));
+            this.localizaArquivo = new System.Windows.Forms.OpenFileDialog();
+            this.Notificacao = new System.Windows.Forms.NotifyIcon(this.components);
+            this.Menu = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+            this.button2 = new System.Windows.Forms.Button();
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
+            this.log = new System.Windows.Forms.TextBox();
+            this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
+            this.button1 = new System.Windows.Forms.Button();
+            this.Localizar = new System.Windows.Forms.Label();
+            this.label1 = new System.Windows.Forms.Label();
+            this.label2 = new System.Windows.Forms.Label();
+            this.label3 = new System.Windows.Forms.Label();
+            this.button3 = new System.Windows.Forms.Button();
+            this.lblVersao = new System.Windows.Forms.Label();
+            this.Menu.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // localizaArquivo
+            // 
+            this.localizaArquivo.FileName = "localizaArquivo";
+            // 
+            // Notificacao
+            // 
+            this.Notificacao.ContextMenuStrip = this.Menu;
+            this.Notificacao.Icon = ((System.Drawing.Icon)(resources.GetObject("Notificacao.Icon")));
+            this.Notificacao.Text = "Notificacao";
+            this.Notificacao.Visible = true;
+            // 
+            // Menu
+            // 
+            this.Menu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripMenuItem1,
+            this.toolStripSeparator1,
+            this.toolStripMenuItem2});
+            this.Menu.Name = "Menu";
+            this.Menu.Size = new System.Drawing.Size(124, 54);
+            // 
+            // toolStripMenuItem1
+            // 
+            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
+            this.toolStripMenuItem1.Size = new System.Drawing.Size(123, 22);
+            this.toolStripMenuItem1.Text = "Visualizar";
+            this.toolStripMenuItem1.Click += new System.EventHandler(this.toolStripMenuItem1_Click);
+            // 
+            // toolStripSeparator1
+            // 
+            this.toolStripSeparator1.Name = "toolStripSeparator1";
+            this.toolStripSeparator1.Size = new System.Drawing.Size(120, 6);
+            // 
+            // toolStripMenuItem2
+            // 
+            this.toolStripMenuItem2.Name = "toolStripMenuItem2";
+            this.toolStripMenuItem2.Size = new System.Drawing.Size(123, 22);
+            this.toolStripMenuItem2.Text = "Sair";
+            this.toolStripMenuItem2.Click += new System.EventHandler(this.toolStripMenuItem2_Click);
+            // 
+            // button2
+            // 
+            this.button2.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.button2.Image = global::ImportaNFe.Properties.Resources._1475631529_zoom_in;
+            this.button2.Location = new System.Drawing.Point(221, 236);
+            this.button2.Name = "button2";
+            this.button2.Size = new System.Drawing.Size(51, 46);
+            this.button2.TabIndex = 2;
+            this.button2.UseVisualStyleBackColor = false;
+            this.button2.Click += new System.EventHandler(this.button2_Click);
+            // 
+            // log
+            // 
+            this.log.Enabled = false;
+            this.log.Location = new System.Drawing.Point(12, 12);
+            this.log.Multiline = true;
+            this.log.Name = "log";
+            this.log.Size = new System.Drawing.Size(317, 218);
+            this.log.TabIndex = 3;
+            // 
+            // openFileDialog1
+            // 
+            this.openFileDialog1.FileName = "openFileDialog1";
+            this.openFileDialog1.FileOk += new System.ComponentModel.CancelEventHandler(this.openFileDialog1_FileOk);
+            // 
+            // button1
+            // 
+            this.button1.BackColor = System.Drawing.SystemColors.ButtonFace;
+            this.button1.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.button1.Enabled = false;
+            this.button1.ForeColor = System.Drawing.SystemColors.ButtonShadow;
+            this.button1.Image = global::ImportaNFe.Properties.Resources._1475631527_upload;
+            this.button1.Location = new System.Drawing.Point(278, 236);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(51, 46);
+            this.button1.TabIndex = 4;
+            this.button1.UseVisualStyleBackColor = false;
+            this.button1.Click += new System.EventHandler(this.button1_Click);
+            // 
+            // Localizar
+            // 
+            this.Localizar.AutoSize = true;
+            this.Localizar.Location = new System.Drawing.Point(223, 281);
+            this.Localizar.Name = "Localizar";
+            this.Localizar.Size = new System.Drawing.Size(49, 13);
+            this.Localizar.TabIndex = 5;
+            this.Localizar.Text = "Localizar";
+            // 
+            // label1
+            // 
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(280, 281);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(45, 13);
+            this.label1.TabIndex = 6;
+            this.label1.Text = "Importar";
+            // 
+            // label2
+            // 
+            this.label2.AutoSize = true;
+            this.label2.Font = new System.Drawing.Font("Microsoft Sans Serif", 6F);
+            this.label2.Location = new System.Drawing.Point(75, 306);
+            this.label2.Name = "label2";
+            this.label2.Size = new System.Drawing.Size(183, 9);
+            this.label2.TabIndex = 7;
+            this.label2.Text = "©COPYRIGHT 2021 FORNECEDOR.EXAMPLE";
+            // 
+            // label3
+            // 
+            this.label3.AutoSize = true;
+            this.label3.Location = new System.Drawing.Point(9, 281);
+            this.label3.Name = "label3";
+            this.label3.Size = new System.Drawing.Size(82, 13);
+            this.label3.TabIndex = 9;
+            this.label3.Text = "Alterar Impostos";
+            // 
+            // button3
+            // 
+            this.button3.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.button3.Image = ((System.Drawing.Image)(resources.GetObject("button3.Image")));
+            this.button3.Location = new System.Drawing.Point(22, 236);
+            this.button3.Name = "button3";
+            this.button3.Size = new System.Drawing.Size(51, 46);
+            this.button3.TabIndex = 8;
+            this.button3.UseVisualStyleBackColor = false;
+            this.button3.Click += new System.EventHandler(this.button3_Click);
+            // 
+            // lblVersao
+            // 
+            this.lblVersao.AutoSize = true;
+            this.lblVersao.Font = new System.Drawing.Font("Microsoft Sans Serif", 6F);
+            this.lblVersao.Location = new System.Drawing.Point(0, 306);
+            this.lblVersao.Name = "lblVersao";
+            this.lblVersao.Size = new System.Drawing.Size(25, 9);
+            this.lblVersao.TabIndex = 10;
+            this.lblVersao.Text = "label4";
+            // 
+            // ImportaNFe
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(341, 317);
+            this.Controls.Add(this.lblVersao);
+            this.Controls.Add(this.label3);
+            this.Controls.Add(this.button3);
+            this.Controls.Add(this.label2);
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.Localizar);
+            this.Controls.Add(this.button1);
+            this.Controls.Add(this.log);
+            this.Controls.Add(this.button2);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "ImportaNFe";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            this.Text = " Nota Fiscal Eletrônica - Fornecedor Exemplo";
+            this.Load += new System.EventHandler(this.ImportaNFe_Load);
+            this.Menu.ResumeLayout(false);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+    }
+}
