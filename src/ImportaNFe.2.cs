@@ -15,6 +15,60 @@ namespace ImportaNFe
 {
     public partial class ImportaNFe : Form
     {
+        Config config = new Config();
+        string Versao = "";
+        string Retorno = "";
+        string numNf = "";
+        bool verificaNf = false;
+        int transporte = 0;
+        int naoPreencheDataSaida = 0;
+        string cfop = "";
+        // The second pass over the items hands this on to InsereProduto; nothing sets it.
+        long id = 0;
+
+        public ImportaNFe()
+        {
+            InitializeComponent();
+        }
+
+        private void ImportaNFe_Load(object sender, EventArgs e)
+        {
+            DataRow c = ConexaoS.Get_DS("SELECT Serie, Numero, CNPJ, Serie4, Serie5, Serie6, Serie7, naoPreencheDataSaida FROM CD_Configura;").Tables[0].Rows[0];
+            config.Serie = Convert.ToInt64(c["Serie"]);
+            config.Numero = Convert.ToInt64(c["Numero"]);
+            config.CNPJ = c["CNPJ"].ToString();
+            config.Serie4 = c["Serie4"].ToString();
+            config.Serie5 = c["Serie5"].ToString();
+            config.Serie6 = c["Serie6"].ToString();
+            config.Serie7 = c["Serie7"].ToString();
+            naoPreencheDataSaida = Convert.ToInt32(c["naoPreencheDataSaida"]);
+            lblVersao.Text = "Versão " + Application.ProductVersion;
+        }
+
+        private void button2_Click(object sender, EventArgs e)
+        {
+            if (localizaArquivo.ShowDialog() == DialogResult.OK)
+            {
+                button1.Enabled = true;
+            }
+        }
+
+        private void button1_Click(object sender, EventArgs e)
+        {
+            log.Text = lerArquivo(localizaArquivo.FileName);
+        }
+
+        private void toolStripMenuItem1_Click(object sender, EventArgs e)
+        {
+            Show();
+            Activate();
+        }
+
+        private void toolStripMenuItem2_Click(object sender, EventArgs e)
+        {
+            Application.Exit();
+        }
+
         /// <summary>
         /// Formats a CPF or CNPJ digit string. Input over 11 characters takes the 14-digit mask, so
         /// "12345678000195" gives "12.345.678/0001-95". Otherwise "12345678901" gives
@@ -205,11 +259,9 @@ namespace ImportaNFe
         }
 
         /// <summary>
-        /// Builds numNf from the series and invoice number, then adds a reference of Tipo 1 under
-        /// it. numNf is a form field, so this also changes the key used by insereCupomRef,
-        /// inserePagamentos and updateNFePagamento.
+        /// Sets numNf, the key of every row of one invoice, from its number and series.
         /// </summary>
-        void insereNFeRef(string CodigoNFe, string ChaveEletronica, int serie)
+        void montaNumNf(string CodigoNFe, int serie)
         {
             // Remapping happens only when config.Serie is 1. Series are compared as text from
             // Serie7 down, and the first match wins. An unmatched series of two or more digits
@@ -255,6 +307,16 @@ namespace ImportaNFe
                 numNf += 0;
             }
             numNf += CodigoNFe.Trim();
+        }
+
+        /// <summary>
+        /// Builds numNf from the series and invoice number, then adds a reference of Tipo 1 under
+        /// it. numNf is a form field, so this also changes the key used by insereCupomRef,
+        /// inserePagamentos and updateNFePagamento.
+        /// </summary>
+        void insereNFeRef(string CodigoNFe, string ChaveEletronica, int serie)
+        {
+            montaNumNf(CodigoNFe, serie);
             DataSet ds = new DataSet();
             try
             {
@@ -330,6 +392,154 @@ namespace ImportaNFe
             {
                 vtotal = Math.Round(((Convert.ToDecimal(vbc) / (Convert.ToDecimal(vtotal) + Convert.ToDecimal(vIPI))) - 1) * 100, 2).ToString();
                 return (Convert.ToDecimal(vtotal) + 100).ToString();
+            }
+        }
+
+        /// <summary>
+        /// valor × percentual / 100, rounded to cents. Both are read with a dot taken as the
+        /// decimal comma, so "100.00" and "18" give 18,00.
+        /// </summary>
+        decimal calculaImposto(string valor, string percentual)
+        {
+            return Math.Round(Convert.ToDecimal(valor.Replace(".", ",")) * Convert.ToDecimal(percentual.Replace(".", ",")) / 100, 2);
+        }
+
+        /// <summary>
+        /// A new row of a table that Get_DS returned, with valores in its columns from coluna on.
+        /// </summary>
+        DataRow novaLinha(DataTable tabela, int coluna, params object[] valores)
+        {
+            DataRow r = tabela.NewRow();
+            for (int i = 0; i < valores.Length; i++)
+            {
+                r[coluna + i] = valores[i];
+            }
+            return r;
+        }
+
+        /// <summary>
+        /// Adds the row to its table and saves it; an error's text goes to the log.
+        /// </summary>
+        bool salvaLinha(DataRow r)
+        {
+            r.Table.Rows.Add(r);
+            String x = ConexaoS.Set_DS(r.Table);
+            if (x != "Salvo com sucesso")
+            {
+                log.Text = x;
+            }
+            return x == "Salvo com sucesso";
+        }
+
+        /// <summary>
+        /// Registers the product under the next stock number unless a product with code cProd is
+        /// there. valores fill the columns after cProd in Estoque_Itens, in their order.
+        /// </summary>
+        void CadProduto(string cProd, params object[] valores)
+        {
+            DataTable t = ConexaoS.Get_DS("SELECT * FROM Estoque_Itens WHERE cProd = @p0;", cProd).Tables[0];
+            if (t.Rows.Count == 0)
+            {
+                DataRow r = novaLinha(t, 2, valores);
+                r["Numerico"] = ConexaoS.Exec_MAX_Int("SELECT Max(Estoque_Itens.Numerico) AS MáxDeNumerico FROM Estoque_Itens;") + 1;
+                r["cProd"] = cProd;
+                salvaLinha(r);
+            }
+        }
+
+        /// <summary>
+        /// Registers the customer unless one with that CPF/CNPJ is there. CPF/CNPJ and CEP are
+        /// stored as formataCpf and formataCep format them.
+        /// </summary>
+        void CadCliente(string xNome, string IE, string CPF, string endereco, string xBairro, string cMun, string CEP,
+            string email, string fone, string xMun, string UF, string ISUF, string IndIEDest)
+        {
+            DataTable t = ConexaoS.Get_DS("SELECT * FROM CD_Clientes WHERE CPF = @p0;", formataCpf(CPF)).Tables[0];
+            if (t.Rows.Count == 0)
+            {
+                salvaLinha(novaLinha(t, 1, xNome, IE, formataCpf(CPF), endereco, xBairro, cMun, formataCep(CEP), email, fone, xMun, UF, ISUF, IndIEDest));
+            }
+        }
+
+        /// <summary>
+        /// Registers the carrier unless one with that name and CPF/CNPJ is there, and sets
+        /// transporte to its key.
+        /// </summary>
+        void cadastraTransporte(string xNome, string xEnder, string IE, string xMun, string CPF, string UF)
+        {
+            String SQL = "SELECT * FROM CD_Transportadoras WHERE xNome = @p0 AND CPF = @p1;";
+            DataTable t = ConexaoS.Get_DS(SQL, xNome, CPF).Tables[0];
+            if (t.Rows.Count == 0)
+            {
+                salvaLinha(novaLinha(t, 1, xNome, xEnder, IE, xMun, CPF, UF));
+            }
+            transporte = (int)ConexaoS.Exec_MAX_Int(SQL, xNome, CPF);
+        }
+
+        void cadastraEspecie(string esp)
+        {
+            DataTable t = ConexaoS.Get_DS("SELECT * FROM CD_Especies WHERE Descricao = @p0;", esp).Tables[0];
+            if (t.Rows.Count == 0)
+            {
+                salvaLinha(novaLinha(t, 1, esp));
+            }
+        }
+
+        /// <summary>
+        /// Saves the invoice header under numNf, adds numNf to Faturamento_NotaFiscal_numero and
+        /// sets verificaNf. An invoice already saved under that key is left as it is, with
+        /// verificaNf false. The dates are written by AtualizaData.
+        /// </summary>
+        void InsereNFe(string nNF, string CPF, string xNome, string cUF, string cUFDest, string Natureza, string dhEmissao,
+            string dhSaida, string reservado1, string vOutro, string vDesc, string vFrete, string vSeg, string reservado2, int modFrete,
+            string pesoB, string pesoL, decimal qVol, int serie, int tpNF, string esp, string infCpl, int tpEmissao, string IndIEDest,
+            string finNFe, string marca, string placa, string ufPlaca, string indPres, string idFinal, string vNF, string IEST,
+            string cPais, string xPais, string UFSaidaPais, string xLocExporta, string SerieVirtual, string indPag, string tPag, string OutroPagto)
+        {
+            verificaNf = false;
+            montaNumNf(nNF, serie);
+            DataTable t = ConexaoS.Get_DS("SELECT * FROM Faturamento_NotaFiscal WHERE Código = @p0;", numNf).Tables[0];
+            if (t.Rows.Count == 0)
+            {
+                verificaNf = salvaLinha(novaLinha(t, 0, numNf, nNF, formataCpf(CPF), xNome, cUF, cUFDest, Natureza, reservado1, vOutro, vDesc,
+                    vFrete, vSeg, reservado2, modFrete, pesoB, pesoL, qVol, serie, tpNF, esp, infCpl, tpEmissao, IndIEDest, finNFe, marca,
+                    placa, ufPlaca, indPres, idFinal, vNF, IEST, cPais, xPais, UFSaidaPais, xLocExporta, SerieVirtual, indPag, tPag,
+                    OutroPagto, cfop, transporte));
+            }
+            if (verificaNf)
+            {
+                String x = ConexaoS.Exec_SQL("INSERT INTO Faturamento_NotaFiscal_numero (Numero) VALUES (@p0);", numNf);
+                if (x != "OK")
+                {
+                    log.Text = x;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Saves one item of invoice numNf. valores fill the columns after NotaFiscal in
+        /// Faturamento_NotaFiscal_Itens, in their order.
+        /// </summary>
+        void InsereProduto(params string[] valores)
+        {
+            DataRow r = novaLinha(ConexaoS.Get_DS("SELECT * FROM Faturamento_NotaFiscal_Itens WHERE 1 = 0;").Tables[0], 1, valores);
+            r["NotaFiscal"] = numNf;
+            salvaLinha(r);
+        }
+
+        /// <summary>
+        /// Writes the emission and departure dates onto the invoice's header as dates, in the
+        /// invoice's own time. An empty departure date is written as NULL.
+        /// </summary>
+        void AtualizaData(string nNF, string dhEmissao, string dhSaida, string serie)
+        {
+            montaNumNf(nNF, Convert.ToInt32(serie));
+            object saida = dhSaida == "" ? (object)DBNull.Value : DateTimeOffset.Parse(dhSaida).DateTime;
+            String x = ConexaoS.Exec_SQL("UPDATE Faturamento_NotaFiscal SET DataEmissao = @p0, DataSaida = @p1 WHERE Código = @p2;",
+                DateTimeOffset.Parse(dhEmissao).DateTime, saida, numNf);
+            if (x != "OK")
+            {
+                log.Text = x;
             }
         }
 
@@ -532,5 +742,24 @@ namespace ImportaNFe
             this.ResumeLayout(false);
             this.PerformLayout();
         }
+
+        private System.ComponentModel.IContainer components = null;
+        private System.Windows.Forms.OpenFileDialog localizaArquivo;
+        private System.Windows.Forms.NotifyIcon Notificacao;
+        private System.Windows.Forms.ContextMenuStrip Menu;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem2;
+        private System.Windows.Forms.Button button2;
+        private System.Windows.Forms.Timer timer1;
+        private System.Windows.Forms.TextBox log;
+        private System.Windows.Forms.OpenFileDialog openFileDialog1;
+        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Label Localizar;
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Button button3;
+        private System.Windows.Forms.Label lblVersao;
     }
 }

@@ -165,7 +165,7 @@ namespace ImportaNFe
 													if (frete.xNome.Length > 0 && frete.xNome.Trim() != "0") cadastraTransporte(frete.xNome.Trim(), frete.xEnder.Trim(), frete.IE.Trim(), frete.xMun.Trim(), frete.CPF.Trim(), frete.UF.Trim());
 													// A package type is registered only when one was
 													// read from X26.
-													if (frete.esp != "")
+													if (frete.esp != "0")
 													{
 														cadastraEspecie(frete.esp);
 													}
@@ -309,10 +309,7 @@ namespace ImportaNFe
 
 													#region Grava NFE Critica
 													AtualizaData(nfe.nNF, nfe.dhEmissao, nfe.dhSaida, nfe.serie.ToString());
-													// ecf counts from -1, so this block runs only when
-													// at least two BA20 lines were read before this
-													// flush.
-													if (ecf > 0)
+													if (ecf > -1)
 													{
 														foreach (CupomRef Cupom in Cupons)
 														{
@@ -326,11 +323,10 @@ namespace ImportaNFe
 															}
 														}
 													}
-													// Only the last referenced invoice key read so far
-													// is written here.
 													if (refNFe >= 0)
 													{
-														insereNFeRef(nfe.nNF, NFeRefs[refNFe].ChaveEletronica.ToString(), nfe.serie);
+														foreach (NFeRef NFeRef in NFeRefs)
+															insereNFeRef(nfe.nNF, NFeRef.ChaveEletronica.ToString(), nfe.serie);
 													}
 													// Installments are numbered from 1. j advances only
 													// after a payment is saved, so a failed one does not
@@ -411,8 +407,9 @@ namespace ImportaNFe
 
 												CadCliente(dest.xNome.Trim(), dest.IE.Trim(), dest.CPF.Trim(), endereco.Trim(), dest.xBairro.Trim(), dest.cMun.Trim(), dest.CEP.Trim(), dest.email.Trim(), dest.fone, dest.xMun, dest.UF, dest.ISUF, dest.IndIEDest);
 
+												transporte = 0;
 												if (frete.xNome.Length > 0 && frete.xNome.Trim() != "0") cadastraTransporte(frete.xNome.Trim(), frete.xEnder.Trim(), frete.IE.Trim(), frete.xMun.Trim(), frete.CPF.Trim(), frete.UF.Trim());
-												if (frete.esp != "")
+												if (frete.esp != "0")
 												{
 													cadastraEspecie(frete.esp);
 												}
@@ -531,7 +528,7 @@ namespace ImportaNFe
 												}
 												#region Grava NFE NÃO Critica
 												AtualizaData(nfe.nNF, nfe.dhEmissao, nfe.dhSaida, nfe.serie.ToString());
-												if (ecf > 0)
+												if (ecf > -1)
 												{
 													foreach (CupomRef Cupom in Cupons)
 													{
@@ -547,7 +544,8 @@ namespace ImportaNFe
 												}
 												if (refNFe >= 0)
 												{
-													insereNFeRef(nfe.nNF, NFeRefs[refNFe].ChaveEletronica.ToString(), nfe.serie);
+													foreach (NFeRef NFeRef in NFeRefs)
+														insereNFeRef(nfe.nNF, NFeRef.ChaveEletronica.ToString(), nfe.serie);
 												}
 
 												int j = 1;
@@ -570,10 +568,12 @@ namespace ImportaNFe
 										}
 									}
 									// Per-invoice state is rebuilt here for the next "A" block.
-									// ecf, refNFe, Cupons and NFeRefs are not reset, so their
-									// contents carry over into later invoices in the same file.
 									prod = -1;
 									cp = -1;
+									ecf = -1;
+									refNFe = -1;
+									Cupons = new CupomRef[1];
+									NFeRefs = new NFeRef[1];
 									pgs = new Pagamentos[1];
 									nfe = new NFe();
 									frete = new Frete();
@@ -1690,8 +1690,9 @@ namespace ImportaNFe
 
 								CadCliente(dest.xNome.Trim(), dest.IE.Trim(), dest.CPF.Trim(), endereco.Trim(), dest.xBairro.Trim(), dest.cMun.Trim(), dest.CEP.Trim(), dest.email.Trim(), dest.fone, dest.xMun, dest.UF, dest.ISUF, dest.IndIEDest);
 
+								transporte = 0;
 								if (frete.xNome.Length > 0 && frete.xNome.Trim() != "0") cadastraTransporte(frete.xNome.Trim(), frete.xEnder.Trim(), frete.IE.Trim(), frete.xMun.Trim(), frete.CPF.Trim(), frete.UF.Trim());
-								if (frete.esp != "")
+								if (frete.esp != "0")
 								{
 									cadastraEspecie(frete.esp);
 								}
@@ -1931,8 +1932,9 @@ namespace ImportaNFe
 							CadCliente(dest.xNome.Trim(), dest.IE.Trim(), dest.CPF.Trim(), endereco.Trim(), dest.xBairro.Trim(), dest.cMun.Trim(), dest.CEP.Trim(), dest.email.Trim(), dest.fone, dest.xMun, dest.UF, dest.ISUF, dest.IndIEDest);
 
 
+							transporte = 0;
 							if (frete.xNome.Length > 0 && frete.xNome.Trim() != "0") cadastraTransporte(frete.xNome.Trim(), frete.xEnder.Trim(), frete.IE.Trim(), frete.xMun.Trim(), frete.CPF.Trim(), frete.UF.Trim());
-							if (frete.esp != "")
+							if (frete.esp != "0")
 							{
 								cadastraEspecie(frete.esp);
 							}
