@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using AcessoDados;
@@ -19,14 +20,14 @@ namespace ImportaNFe.Tests
             "Faturamento_NotaFiscal", "Faturamento_NotaFiscal_Itens", "Faturamento_NotaFiscal_Vencimento",
             "Faturamento_NotaFiscal_Referencia", "Faturamento_NotaFiscal_numero" };
 
-        public static void Prepara(int serie = 1, int numero = 1, string modSerial = "551")
+        public static void Prepara(int serie = 1, int numero = 1, string modSerial = "551", string cnpj = "12345678000195")
         {
             foreach (string tabela in Tabelas)
             {
                 Assert.Equal("OK", ConexaoS.Exec_SQL("DELETE FROM " + tabela + ";"));
             }
             Assert.Equal("OK", ConexaoS.Exec_SQL("UPDATE CD_Configura SET Serie = @p0, Numero = @p1, FATURA_MODSERIAL = @p2, " +
-                "CNPJ = '12345678000195', naoPreencheDataSaida = 0, Serie4 = '', Serie5 = '', Serie6 = '', Serie7 = '';", serie, numero, modSerial));
+                "CNPJ = @p3, naoPreencheDataSaida = 0, Serie4 = '', Serie5 = '', Serie6 = '', Serie7 = '';", serie, numero, modSerial, cnpj));
         }
 
         public static global::ImportaNFe.ImportaNFe Janela()
@@ -34,6 +35,24 @@ namespace ImportaNFe.Tests
             global::ImportaNFe.ImportaNFe janela = new global::ImportaNFe.ImportaNFe();
             janela.Show();
             return janela;
+        }
+
+        /// <summary>
+        /// While it runs, answers Yes to each question that a window asks, such as the one about
+        /// a CNPJ that differs from the company's.
+        /// </summary>
+        public static IDisposable RespondeSim()
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    f.DialogResult = DialogResult.Yes;
+                }
+            };
+            timer.Start();
+            return timer;
         }
 
         public static string Arquivo(string nome)

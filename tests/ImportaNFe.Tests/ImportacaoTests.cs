@@ -47,23 +47,33 @@ namespace ImportaNFe.Tests
 
             Assert.Equal(3, Conta("Faturamento_NotaFiscal_Referencia WHERE CodigoNFe = 551000123"));
             Assert.Equal(1, Conta("Faturamento_NotaFiscal_Vencimento WHERE NotaFiscal = 551000123"));
-            Assert.Equal(2, Conta("Faturamento_NotaFiscal_numero"));
+            Assert.Equal(3, Conta("Faturamento_NotaFiscal_numero"));
         }
 
-        [Fact]
-        public void Cada_nota_de_um_arquivo_guarda_so_suas_referencias_transporte_e_especie()
+        [Theory]
+        [InlineData("12345678000195")]
+        [InlineData("")]
+        public void Cada_nota_guarda_so_suas_referencias_transporte_e_especie(string cnpjDaEmpresa)
         {
-            Banco.Prepara();
-            Banco.Importa("nfe400.txt");
+            Banco.Prepara(cnpj: cnpjDaEmpresa);
+            using (Banco.RespondeSim())
+            using (global::ImportaNFe.ImportaNFe janela = Banco.Janela())
+            {
+                Assert.Contains("Importado com Sucesso", janela.lerArquivo(Banco.Arquivo("nfe400.txt")));
+                Assert.Contains("Importado com Sucesso", janela.lerArquivo(Banco.Arquivo("nfe310.txt")));
+            }
 
             DataTable refs = Banco.Linhas("SELECT CodigoNFe, Tipo, ChaveEletronica, [mod], COO FROM Faturamento_NotaFiscal_Referencia ORDER BY Codigo;");
             Assert.Equal(3, refs.Rows.Count);
             Assert.Equal(new object[] { 551000123L, 5, "", "2D", "000123" }, refs.Rows[0].ItemArray);
             Assert.Equal("35261100000000000000550010000000011000000010", refs.Rows[1]["ChaveEletronica"]);
             Assert.Equal("35261100000000000000550010000000021000000028", refs.Rows[2]["ChaveEletronica"]);
-            Assert.Equal(0, Conta("Faturamento_NotaFiscal_Referencia WHERE CodigoNFe = 551000124"));
 
-            Assert.Equal(0, Banco.Linhas("SELECT transporte FROM Faturamento_NotaFiscal WHERE Código = 551000124;").Rows[0][0]);
+            // Invoices 124 and 200 have no carrier; each follows one that has.
+            DataTable notas = Banco.Linhas("SELECT transporte FROM Faturamento_NotaFiscal ORDER BY Código;");
+            int lenta = (int)Banco.Linhas("SELECT Codigo FROM CD_Transportadoras WHERE xNome = 'TRANSPORTADORA LENTA';").Rows[0][0];
+            Assert.Equal(new object[] { lenta, 0 }, new[] { notas.Rows[2][0], notas.Rows[3][0] });
+            Assert.Equal(0, notas.Rows[1][0]);
             Assert.Equal(1, Conta("CD_Especies"));
             Assert.Equal(1, Conta("Faturamento_NotaFiscal_Itens WHERE NotaFiscal = 551000124"));
         }

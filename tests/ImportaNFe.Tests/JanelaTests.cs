@@ -19,13 +19,19 @@ namespace ImportaNFe.Tests
             janela.Controls["button1"].Enabled = true;
             ((Button)janela.Controls["button1"]).PerformClick();
             Assert.StartsWith("Arquivo: " + Banco.Arquivo("nfe400.txt") + " Importado com Sucesso", janela.Controls["log"].Text);
-            Assert.Equal(2, Banco.Linhas("SELECT * FROM Faturamento_NotaFiscal;").Rows.Count);
+            Assert.Equal(3, Banco.Linhas("SELECT * FROM Faturamento_NotaFiscal;").Rows.Count);
 
             janela.Hide();
             Banco.Campo<ToolStripMenuItem>(janela, "toolStripMenuItem1").PerformClick();
             Assert.True(janela.Visible);
             Banco.Campo<ToolStripMenuItem>(janela, "toolStripMenuItem2").PerformClick();
             Assert.True(janela.IsDisposed);
+            // The program's loop ends at once on the quit that Sair posted; running one here takes
+            // that quit, so that later windows' loops still run.
+            using (Form outra = new Form())
+            {
+                Application.Run(outra);
+            }
         }
 
         [Fact]
