@@ -66,6 +66,7 @@ namespace ImportaNFe
 
         private void toolStripMenuItem2_Click(object sender, EventArgs e)
         {
+            Notificacao.Visible = false;
             Application.Exit();
         }
 

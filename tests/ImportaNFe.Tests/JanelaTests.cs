@@ -26,6 +26,7 @@ namespace ImportaNFe.Tests
             Assert.True(janela.Visible);
             Banco.Campo<ToolStripMenuItem>(janela, "toolStripMenuItem2").PerformClick();
             Assert.True(janela.IsDisposed);
+            Assert.False(Banco.Campo<NotifyIcon>(janela, "Notificacao").Visible);
             // The program's loop ends at once on the quit that Sair posted; running one here takes
             // that quit, so that later windows' loops still run.
             using (Form outra = new Form())
