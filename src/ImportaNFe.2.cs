@@ -55,7 +55,7 @@ namespace ImportaNFe
 
         private void button1_Click(object sender, EventArgs e)
         {
-            log.Text = lerArquivo(localizaArquivo.FileName);
+            log.Text += lerArquivo(localizaArquivo.FileName);
         }
 
         private void toolStripMenuItem1_Click(object sender, EventArgs e)
@@ -254,8 +254,9 @@ namespace ImportaNFe
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                log.Text = ex.ToString();
             }
         }
 
@@ -341,8 +342,9 @@ namespace ImportaNFe
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                log.Text = ex.ToString();
             }
         }
 
@@ -361,8 +363,8 @@ namespace ImportaNFe
         /// </summary>
         string regra3(string vtotal, string vbc)
         {
-            // Only these spellings of zero are caught. Another, such as "0,0", leads to a division
-            // by zero below.
+            // These spellings of zero return "0" here. Another, such as "0,0", or a non-numeric
+            // value fails below and also gives "0".
             if ((vtotal == "0,00" || vbc == "0,00" || vtotal == "0.00" || vbc == "0.00" || vtotal == "0") || vbc == "0")
             {
                 return vtotal = "0";
@@ -373,7 +375,7 @@ namespace ImportaNFe
                 {
                     vtotal = Math.Round((Convert.ToDecimal(vbc) * 100) / Convert.ToDecimal(vtotal), 5).ToString();
                 }
-                catch { }
+                catch { vtotal = "0"; }
                 return vtotal;
             }
         }
@@ -530,17 +532,25 @@ namespace ImportaNFe
 
         /// <summary>
         /// Writes the emission and departure dates onto the invoice's header as dates, in the
-        /// invoice's own time. An empty departure date is written as NULL.
+        /// invoice's own time. An empty departure date is written as NULL. An unreadable date
+        /// leaves both unset and goes to the log.
         /// </summary>
         void AtualizaData(string nNF, string dhEmissao, string dhSaida, string serie)
         {
             montaNumNf(nNF, Convert.ToInt32(serie));
-            object saida = dhSaida == "" ? (object)DBNull.Value : DateTimeOffset.Parse(dhSaida).DateTime;
-            String x = ConexaoS.Exec_SQL("UPDATE Faturamento_NotaFiscal SET DataEmissao = @p0, DataSaida = @p1 WHERE Código = @p2;",
-                DateTimeOffset.Parse(dhEmissao).DateTime, saida, numNf);
-            if (x != "OK")
+            try
             {
-                log.Text = x;
+                object saida = dhSaida == "" ? (object)DBNull.Value : DateTimeOffset.Parse(dhSaida).DateTime;
+                String x = ConexaoS.Exec_SQL("UPDATE Faturamento_NotaFiscal SET DataEmissao = @p0, DataSaida = @p1 WHERE Código = @p2;",
+                    DateTimeOffset.Parse(dhEmissao).DateTime, saida, numNf);
+                if (x != "OK")
+                {
+                    log.Text = x;
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Text = ex.ToString();
             }
         }
 

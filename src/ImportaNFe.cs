@@ -34,6 +34,8 @@ namespace ImportaNFe
 				int cp = -1;
 				int ecf = -1;
 				int refNFe = -1;
+				// Lines and invoices that could not be read or saved; the status lists them.
+				string erros = "";
 
 				NFe nfe = new NFe();
 				Frete frete = new Frete();
@@ -51,11 +53,11 @@ namespace ImportaNFe
 				while (dadosArquivo.Peek() >= 0)
 				{
 					// A failure on one line, such as a missing field (IndexOutOfRange) or a bad
-					// number, silently drops the rest of that line. Reading continues with the
-					// next line.
+					// number, drops the rest of that line, which is listed in erros. Reading
+					// continues with the next line.
+					string linha = "";
 					try
 					{
-						string linha = "";
 						linha = dadosArquivo.ReadLine();
 
 						// Field 0 is the record tag, and the remaining positions depend on the tag
@@ -91,9 +93,7 @@ namespace ImportaNFe
 											DialogResult res = MessageBox.Show("CNPJ da empresa difere do arquivo importado, deseja continuar?", "CNPJ da empresa difere do arquivo importado!", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 											if (res == DialogResult.Yes) // Yes
 											{
-												// nProduto follows the foreach position so the array
-												// element can be addressed. It advances only after a
-												// successful CadProduto.
+												// nProduto counts the items whose CadProduto succeeded.
 												nProduto = 0;
 
 												foreach (Produto prod1 in prods) // Cadastro dos produtos!
@@ -128,13 +128,12 @@ namespace ImportaNFe
 														if (prod1.cProd.Trim() == "")
 														{
 															id = ConexaoS.Exec_MAX_Int("SELECT Max(Estoque_Itens.Numerico) AS MáxDeNumerico FROM Estoque_Itens;") + 1;
-															// The generated code is written back into the array
-															// element so that the second pass, which builds
-															// InsereProduto from prod1.cProd, sees the same
-															// code. Produto is a reference type, since its
-															// fields are passed as out arguments through the
-															// foreach variable.
-															prods[nProduto].cProd = id.ToString();
+															// The generated code is written back into the item so
+															// that the second pass, which builds InsereProduto
+															// from prod1.cProd, sees the same code. Produto is a
+															// reference type, since its fields are passed as out
+															// arguments through the foreach variable.
+															prod1.cProd = id.ToString();
 														}
 
 														CadProduto(prod1.cProd.Trim(), prod1.xProd.Trim(), prod1.uCom.Trim(), uCom, prod1.CST.ToString().Trim(), prod1.NCM.Trim(), vNameCST.Trim(), vNameCST2.Trim(), prod1.CST.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(),
@@ -172,13 +171,16 @@ namespace ImportaNFe
 
 													// Customer, carrier, package type and invoice header
 													// are saved in one try. A failure at any step skips
-													// the remaining ones without a message.
+													// the remaining ones and the rest of the invoice, and
+													// is listed in erros.
 													InsereNFe(nfe.nNF, dest.CPF, dest.xNome, nfe.cUF, nfe.cUF, nfe.Natureza, nfe.dhEmissao,
 														nfe.dhSaida, "0", tot.vOutro, tot.vDesc, tot.vFrete, tot.vSeg, "0", frete.modFrete, frete.pesoB.Trim(), frete.pesoL.Trim(), frete.qVol, nfe.serie, nfe.tpNF, frete.esp, nfe.infCpl, nfe.tpEmissao, dest.IndIEDest, nfe.finNFe.ToString(), frete.marca, frete.placa, frete.ufPlaca, nfe.indPres.ToString(), nfe.idFinal.ToString(), tot.vNF, nfe.IEST, dest.cPais, dest.xPais, nfe.UFSaidaPais, nfe.xLocExporta, nfe.SerieVirtual, nfe.indPag, nfe.tPag, nfe.OutroPagto);
 
 												}
-												catch (Exception)
+												catch (Exception ex)
 												{
+													verificaNf = false;
+													erros += "Nota " + nfe.nNF + ": " + ex.Message + Environment.NewLine;
 												}
 
 												// Items, dates, referenced documents and payments
@@ -385,7 +387,7 @@ namespace ImportaNFe
 													if (prod1.cProd.Trim() == "")
 													{
 														id = ConexaoS.Exec_MAX_Int("SELECT Max(Estoque_Itens.Numerico) AS MáxDeNumerico FROM Estoque_Itens;") + 1;
-														prods[nProduto].cProd = id.ToString();
+														prod1.cProd = id.ToString();
 													}
 
 													CadProduto(prod1.cProd.Trim(), prod1.xProd.Trim(), prod1.uCom.Trim(), vUnCom, prod1.CST.ToString().Trim(), prod1.NCM.Trim(), vNameCST.Trim(), vNameCST2.Trim(), prod1.CST.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(),
@@ -418,8 +420,10 @@ namespace ImportaNFe
 													nfe.dhSaida, "0", tot.vOutro, tot.vDesc, tot.vFrete, tot.vSeg, "0", frete.modFrete, frete.pesoB.Trim(), frete.pesoL.Trim(), frete.qVol, nfe.serie, nfe.tpNF, frete.esp, nfe.infCpl, nfe.tpEmissao, dest.IndIEDest, nfe.finNFe.ToString(), frete.marca, frete.placa, frete.ufPlaca, nfe.indPres.ToString(), nfe.idFinal.ToString(), tot.vNF, nfe.IEST, dest.cPais, dest.xPais, nfe.UFSaidaPais, nfe.xLocExporta, nfe.SerieVirtual, nfe.indPag, nfe.tPag, nfe.OutroPagto);
 
 											}
-											catch (Exception)
+											catch (Exception ex)
 											{
+												verificaNf = false;
+												erros += "Nota " + nfe.nNF + ": " + ex.Message + Environment.NewLine;
 											}
 
 											if (verificaNf)
@@ -1627,10 +1631,12 @@ namespace ImportaNFe
 							}
 						}
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
+						erros += linha + " " + ex.Message + Environment.NewLine;
 					}
 				}
+				dadosArquivo.Close();
 
 				// After the last line, the invoice still held in memory is saved the same way,
 				// since no further "A" line comes to flush it.
@@ -1667,7 +1673,7 @@ namespace ImportaNFe
 									if (prod1.cProd.Trim() == "")
 									{
 										id = ConexaoS.Exec_MAX_Int("SELECT Max(Estoque_Itens.Numerico) AS MáxDeNumerico FROM Estoque_Itens;") + 1;
-										prods[nProduto].cProd = id.ToString();
+										prod1.cProd = id.ToString();
 									}
 
 									CadProduto(prod1.cProd.Trim(), prod1.xProd.Trim(), prod1.uCom.Trim(), vUnCom, prod1.CST.ToString().Trim(), prod1.NCM.Trim(), vNameCST.Trim(), vNameCST2.Trim(), prod1.CST.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(),
@@ -1701,8 +1707,10 @@ namespace ImportaNFe
 									nfe.dhSaida, "0", tot.vOutro, tot.vDesc, tot.vFrete, tot.vSeg, "0", frete.modFrete, frete.pesoB.Trim(), frete.pesoL.Trim(), frete.qVol, nfe.serie, nfe.tpNF, frete.esp, nfe.infCpl, nfe.tpEmissao, dest.IndIEDest, nfe.finNFe.ToString(), frete.marca, frete.placa, frete.ufPlaca, nfe.indPres.ToString(), nfe.idFinal.ToString(), tot.vNF, nfe.IEST, dest.cPais, dest.xPais, nfe.UFSaidaPais, nfe.xLocExporta, nfe.SerieVirtual, nfe.indPag, nfe.tPag, nfe.OutroPagto);
 
 							}
-							catch (Exception)
+							catch (Exception ex)
 							{
+								verificaNf = false;
+								erros += "Nota " + nfe.nNF + ": " + ex.Message + Environment.NewLine;
 							}
 
 							if (verificaNf)
@@ -1861,12 +1869,11 @@ namespace ImportaNFe
 								}
 								#endregion
 							}
-							// The reader is closed and the success text returned only on these
-							// paths. If the user declines, execution falls through to the final
-							// return with Retorno unchanged.
-							dadosArquivo.Close();
+							// The success text is returned only on these paths. If the user
+							// declines, execution falls through to the final return with Retorno
+							// unchanged.
 							// The timestamp uses the current culture format.
-							Retorno = "Arquivo: " + caminhoArquivo + " Importado com Sucesso as " + DateTime.Now.ToString() + Environment.NewLine;
+							Retorno = "Arquivo: " + caminhoArquivo + (erros == "" ? " Importado com Sucesso as " : " Importado com erros as ") + DateTime.Now.ToString() + Environment.NewLine + erros;
 
 							return Retorno;
 						}
@@ -1908,7 +1915,7 @@ namespace ImportaNFe
 								if (prod1.cProd.Trim() == "")
 								{
 									id = ConexaoS.Exec_MAX_Int("SELECT Max(Estoque_Itens.Numerico) AS MáxDeNumerico FROM Estoque_Itens;") + 1;
-									prods[nProduto].cProd = id.ToString();
+									prod1.cProd = id.ToString();
 								}
 
 								CadProduto(prod1.cProd.Trim(), prod1.xProd.Trim(), prod1.uCom.Trim(), vUnCom, prod1.CST.ToString().Trim(), prod1.NCM.Trim(), vNameCST.Trim(), vNameCST2.Trim(), prod1.CST.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(),
@@ -1943,8 +1950,10 @@ namespace ImportaNFe
 								nfe.dhSaida, "0", tot.vOutro, tot.vDesc, tot.vFrete, tot.vSeg, "0", frete.modFrete, frete.pesoB.Trim(), frete.pesoL.Trim(), frete.qVol, nfe.serie, nfe.tpNF, frete.esp, nfe.infCpl, nfe.tpEmissao, dest.IndIEDest, nfe.finNFe.ToString(), frete.marca, frete.placa, frete.ufPlaca, nfe.indPres.ToString(), nfe.idFinal.ToString(), tot.vNF, nfe.IEST, dest.cPais, dest.xPais, nfe.UFSaidaPais, nfe.xLocExporta, nfe.SerieVirtual, nfe.indPag, nfe.tPag, nfe.OutroPagto);
 
 						}
-						catch (Exception)
+						catch (Exception ex)
 						{
+							verificaNf = false;
+							erros += "Nota " + nfe.nNF + ": " + ex.Message + Environment.NewLine;
 						}
 
 						if (verificaNf)
@@ -2096,8 +2105,7 @@ namespace ImportaNFe
 							}
 							#endregion
 						}
-						dadosArquivo.Close();
-						Retorno = "Arquivo: " + caminhoArquivo + " Importado com Sucesso as " + DateTime.Now.ToString() + Environment.NewLine;
+						Retorno = "Arquivo: " + caminhoArquivo + (erros == "" ? " Importado com Sucesso as " : " Importado com erros as ") + DateTime.Now.ToString() + Environment.NewLine + erros;
 
 						return Retorno;
 					}
@@ -2107,10 +2115,11 @@ namespace ImportaNFe
 					}
 				}
 			}
-			catch
+			catch (Exception e)
 			{
 				// Any failure outside the per-line handling, such as the file failing to open,
-				// returns the previous Retorno without a message.
+				// returns a status that names the error.
+				Retorno = "Arquivo: " + caminho + " não importado: " + e.Message + Environment.NewLine;
 				return Retorno;
 			}
 			return Retorno;

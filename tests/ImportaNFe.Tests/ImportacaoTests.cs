@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.IO;
 using Xunit;
 
 namespace ImportaNFe.Tests
@@ -102,6 +103,30 @@ namespace ImportaNFe.Tests
 
             Assert.Contains("Importado com Sucesso", Banco.Importa("nfe400.txt"));
             Assert.Equal(antes, Array.ConvertAll(tabelas, Conta));
+        }
+
+        [Fact]
+        public void Linhas_e_notas_com_erro_aparecem_no_retorno_e_nao_passam_para_a_nota_seguinte()
+        {
+            Banco.Prepara();
+            string arquivo = Path.Combine(Path.GetTempPath(), "nfe_com_erros.txt");
+            // An instalment of 123 and the emission date of 124 cannot be read.
+            File.WriteAllText(arquivo, File.ReadAllText(Banco.Arquivo("nfe400.txt"))
+                .Replace("Y07|002|2027-01-30|", "Y07|002|2027-01-32|").Replace("|124|2026-12-05T09", "|124|2026-12-32T09"));
+            using (global::ImportaNFe.ImportaNFe janela = Banco.Janela())
+            {
+                string retorno = janela.lerArquivo(arquivo);
+                Assert.Contains("Importado com erros", retorno);
+                Assert.Contains("Y07|002|2027-01-32|", retorno);
+                Assert.Equal(1, Conta("Faturamento_NotaFiscal_Itens WHERE NotaFiscal = 551000125"));
+                Assert.Equal(new DateTime(2026, 12, 6, 9, 0, 0), Banco.Linhas("SELECT DataEmissao FROM Faturamento_NotaFiscal WHERE Código = 551000125;").Rows[0][0]);
+
+                // A header that cannot be saved is named, and nothing of its invoice is saved.
+                File.WriteAllText(arquivo, File.ReadAllText(Banco.Arquivo("nfe310.txt")).Replace("|200|2016", "|20A|2016"));
+                Assert.Contains("Importado com erros as", retorno = janela.lerArquivo(arquivo));
+                Assert.Contains("Nota 20A:", retorno);
+            }
+            Assert.Equal(3, Conta("Faturamento_NotaFiscal"));
         }
 
         [Fact]
