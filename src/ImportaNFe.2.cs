@@ -55,7 +55,7 @@ namespace ImportaNFe
 
         private void button1_Click(object sender, EventArgs e)
         {
-            log.Text += lerArquivo(localizaArquivo.FileName);
+            log.AppendText(lerArquivo(localizaArquivo.FileName));
         }
 
         private void toolStripMenuItem1_Click(object sender, EventArgs e)
