@@ -22,7 +22,6 @@ namespace ImportaNFe
 				string caminhoArquivo = "";
 				caminhoArquivo = caminho;
 				
-				int nProduto = 0;
 
 				StreamReader dadosArquivo; // leitura de arquivo
 				dadosArquivo = new StreamReader(caminhoArquivo, Encoding.UTF8);
@@ -93,8 +92,6 @@ namespace ImportaNFe
 											DialogResult res = MessageBox.Show("CNPJ da empresa difere do arquivo importado, deseja continuar?", "CNPJ da empresa difere do arquivo importado!", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 											if (res == DialogResult.Yes) // Yes
 											{
-												// nProduto counts the items whose CadProduto succeeded.
-												nProduto = 0;
 
 												foreach (Produto prod1 in prods) // Cadastro dos produtos!
 												{
@@ -140,7 +137,6 @@ namespace ImportaNFe
 															prod1.PISCST.ToString().Trim(), prod1.CSTIPI.ToString().Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
 															"0", "0", "0", prod1.CFOP.Trim(), prod1.CEST,prod1.cEAN.Trim(),prod1.vProd.Trim(),prod1.cProdANP.Trim(),prod1.TipoEstoque,prod1.cProdANVISA,
 															prod1.cBenef, prod1.indEscala, prod1.CNPJFab);
-														nProduto++;
 													}
 													catch (Exception d)
 													{
@@ -300,7 +296,6 @@ namespace ImportaNFe
 																					 prod1.pFCP, prod1.vFCP, prod1.pFCPST, prod1.vFCPST, prod1.pFCPSTRet, prod1.vFCPSTRet, prod1.nDraw.Trim(), prod1.nRe.Trim(), prod1.chNFe.Trim(),
 																					 prod1.pIPIDevol, prod1.vlIPIDevol, prod1.nFCI,prod1.pDif,prod1.vICMSDif, prod1.cBenef
 																					 );
-															nProduto++;
 														}
 
 														catch (Exception d)
@@ -359,7 +354,6 @@ namespace ImportaNFe
 										}
 										else
 										{
-											nProduto = 0;
 
 											foreach (Produto prod1 in prods) // Cadastro dos produtos!
 											{
@@ -394,7 +388,6 @@ namespace ImportaNFe
 														prod1.PISCST.ToString().Trim(), prod1.CSTIPI.ToString().Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
 														"0", "0", "0", prod1.CFOP.Trim(), prod1.CEST, prod1.cEAN.Trim(), prod1.vProd.Trim(), prod1.cProdANP.Trim(), prod1.TipoEstoque, prod1.cProdANVISA,
 														prod1.cBenef, prod1.indEscala, prod1.CNPJFab);
-													nProduto++;
 												}
 												catch (Exception d)
 												{
@@ -522,7 +515,6 @@ namespace ImportaNFe
 															prod1.vBCFCPSTRet,prod1.tpViaTransp,prod1.vAFRMM,prod1.tpIntermedio,prod1.CNPJ,prod1.UFTerceiro, prod1.indTot.ToString(), prod1.pFCP, prod1.vFCP, prod1.pFCPST, prod1.vFCPST, prod1.pFCPSTRet, 
 															prod1.vFCPSTRet, prod1.nDraw.Trim(), prod1.nRe.Trim(), prod1.chNFe.Trim(), prod1.pIPIDevol, prod1.vlIPIDevol, prod1.nFCI, prod1.pDif, prod1.vICMSDif,
 															 prod1.cBenef);
-														nProduto++;
 													}
 
 													catch (Exception d)
@@ -1647,7 +1639,6 @@ namespace ImportaNFe
 					{
 						try
 						{
-							nProduto = 0;
 							foreach (Produto prod1 in prods) // Cadastro dos produtos!
 							{
 								try
@@ -1680,7 +1671,6 @@ namespace ImportaNFe
 										prod1.PISCST.ToString().Trim(), prod1.CSTIPI.ToString().Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
 										"0", "0", "0", prod1.CFOP.Trim(), prod1.CEST, prod1.cEAN.Trim(), prod1.vProd.Trim(), prod1.cProdANP.Trim(), prod1.TipoEstoque, prod1.cProdANVISA,
 										prod1.cBenef, prod1.indEscala, prod1.CNPJFab);
-									nProduto++;
 
 								}
 								catch (Exception f)
@@ -1809,7 +1799,6 @@ namespace ImportaNFe
 											prod1.pFCPST, prod1.vFCPST, prod1.pFCPSTRet, prod1.vFCPSTRet, prod1.nDraw.Trim(), prod1.nRe.Trim(), prod1.chNFe.Trim(), prod1.pIPIDevol, prod1.vlIPIDevol, prod1.nFCI,
 											prod1.pDif, prod1.vICMSDif, prod1.cBenef
 											);
-										nProduto++;
 									}
 
 									catch (Exception f)
@@ -1889,7 +1878,6 @@ namespace ImportaNFe
 				{
 					try
 					{
-						nProduto = 0;
 						foreach (Produto prod1 in prods) // Cadastro dos produtos!
 						{
 							try
@@ -1922,7 +1910,6 @@ namespace ImportaNFe
 									prod1.PISCST.ToString().Trim(), prod1.CSTIPI.ToString().Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
 									"0", "0", "0", prod1.CFOP.Trim(), prod1.CEST, prod1.cEAN.Trim(), prod1.vProd.Trim(), prod1.cProdANP.Trim(), prod1.TipoEstoque, prod1.cProdANVISA,
 									prod1.cBenef, prod1.indEscala, prod1.CNPJFab);
-								nProduto++;
 
 							}
 							catch (Exception f)
@@ -2050,7 +2037,6 @@ namespace ImportaNFe
 										prod1.vBCFCPSTRet,prod1.tpViaTransp,prod1.vAFRMM,prod1.tpIntermedio,prod1.CNPJ,prod1.UFTerceiro,prod1.indTot.ToString(), prod1.pFCP, prod1.vFCP, prod1.pFCPST, prod1.vFCPST, prod1.pFCPSTRet, 
 										prod1.vFCPSTRet, prod1.nDraw.Trim(), prod1.nRe.Trim(), prod1.chNFe.Trim(), prod1.pIPIDevol, prod1.vlIPIDevol, prod1.nFCI, prod1.pDif, prod1.vICMSDif, prod1.cBenef
 										);
-									nProduto++;
 								}
 
 								catch (Exception f)
