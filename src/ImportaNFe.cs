@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using System.Data;
 using System.Data.SqlClient;
 using AcessoDados;
 using System.Text;
@@ -11,6 +12,75 @@ namespace ImportaNFe
 {
 	public partial class ImportaNFe : Form
 	{
+		Config config = new Config();
+		string Versao = "";
+		string Retorno = "";
+		string numNf = "";
+		bool verificaNf = false;
+		int transporte = 0;
+		int naoPreencheDataSaida = 0;
+		string cfop = "";
+		// The second pass over the items hands this on to InsereProduto; nothing sets it.
+		long id = 0;
+
+		public ImportaNFe()
+		{
+			InitializeComponent();
+		}
+
+		private void ImportaNFe_Load(object sender, EventArgs e)
+		{
+			DataRow c = ConexaoS.Get_DS("SELECT Serie, Numero, CNPJ, Serie4, Serie5, Serie6, Serie7, naoPreencheDataSaida FROM CD_Configura;").Tables[0].Rows[0];
+			config.Serie = Convert.ToInt64(c["Serie"]);
+			config.Numero = Convert.ToInt64(c["Numero"]);
+			config.CNPJ = c["CNPJ"].ToString();
+			config.Serie4 = c["Serie4"].ToString();
+			config.Serie5 = c["Serie5"].ToString();
+			config.Serie6 = c["Serie6"].ToString();
+			config.Serie7 = c["Serie7"].ToString();
+			naoPreencheDataSaida = Convert.ToInt32(c["naoPreencheDataSaida"]);
+			lblVersao.Text = "Versão " + Application.ProductVersion;
+		}
+
+		private void button2_Click(object sender, EventArgs e)
+		{
+			if (localizaArquivo.ShowDialog() == DialogResult.OK)
+			{
+				button1.Enabled = true;
+			}
+		}
+
+		private void button1_Click(object sender, EventArgs e)
+		{
+			log.AppendText(lerArquivo(localizaArquivo.FileName));
+		}
+
+		private void toolStripMenuItem1_Click(object sender, EventArgs e)
+		{
+			Show();
+			Activate();
+		}
+
+		private void toolStripMenuItem2_Click(object sender, EventArgs e)
+		{
+			Notificacao.Visible = false;
+			Application.Exit();
+		}
+
+		private void button3_Click(object sender, EventArgs e)
+		{
+			// Clears the shared flag before opening the editor. Show is modeless, so this returns
+			// at once and each click opens another window.
+			ImpostosEdit.mudaImpostos = false;
+			Edita_Impostos tela = new Edita_Impostos();
+			tela.Show();
+		}
+
+		private void openFileDialog1_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+
+		}
+
 		/// <summary>
 		/// Reads a pipe-delimited NF-e text export and saves every invoice in it. Returns the
 		/// status text held in Retorno.
