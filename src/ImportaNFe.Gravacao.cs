@@ -70,29 +70,29 @@ namespace ImportaNFe
         /// </summary>
         void inserePagamentos(string nota, string valor, string Data, string Numero, string posicao, int serie)
         {
-            string VENCIMENTO = "Numero" + posicao;
-            string Vencimento = "Vencimento" + posicao;
-            string Valor = "Valor" + posicao;
+            string colunaNumero = "Numero" + posicao;
+            string colunaVencimento = "Vencimento" + posicao;
+            string colunaValor = "Valor" + posicao;
             if (Numero.Length > 10)
             {
                 Numero = Numero.Substring(0, 10);
             }
             String SQL;
-            DataSet ds = new DataSet();
+            DataSet ds;
             try
             {
                 if (posicao == "1")
                 {
                     // A non-numeric nota throws here, and the error reaches only the log.
-                    ds = ConexaoS.Get_DS("SELECT NotaFiscal," + VENCIMENTO + "," + Vencimento + "," + Valor + "  FROM Faturamento_NotaFiscal_Vencimento WHERE (((NotaFiscal)=" + Int64.Parse(nota).ToString() + "));");
+                    ds = ConexaoS.Get_DS("SELECT NotaFiscal," + colunaNumero + "," + colunaVencimento + "," + colunaValor + "  FROM Faturamento_NotaFiscal_Vencimento WHERE (((NotaFiscal)=" + Int64.Parse(nota).ToString() + "));");
                     DataRow r = ds.Tables[0].NewRow();
 
                     // The key comes from the field numNf, not from the nota argument.
                     r["NotaFiscal"] = numNf;
-                    r[VENCIMENTO.ToString()] = Numero;
-                    r[Vencimento.ToString()] = Data;
+                    r[colunaNumero] = Numero;
+                    r[colunaVencimento] = Data;
                     // Stored as text with a comma decimal, so "150.75" becomes "150,75".
-                    r[Valor.ToString()] = valor.Replace(".", ",");
+                    r[colunaValor] = valor.Replace(".", ",");
                     ds.Tables[0].Rows.Add(r);
                     String x = ConexaoS.Set_DS(ds.Tables[0]);
                     // Set_DS signals success with this exact text. Any other text is treated as an
@@ -166,7 +166,7 @@ namespace ImportaNFe
         void insereCupomRef(string mod, string nECF, string nCOO, string CodigoNFe, string Tipo,
             string ChaveEletronica, string UF, string AnoMes, string CNPJemit, string IEemit, string serie, string NF)
         {
-            DataSet ds = new DataSet();
+            DataSet ds;
             try
             {
                 ds = ConexaoS.Get_DS("SELECT CodigoNFe, Tipo, ChaveEletronica, UF, AnoMes, CNPJemit, IEemit, [mod], serie, NF, nECF, COO FROM Faturamento_NotaFiscal_Referencia WHERE (((Codigo)=1236456789));");
@@ -264,7 +264,7 @@ namespace ImportaNFe
         void insereNFeRef(string CodigoNFe, string ChaveEletronica, int serie)
         {
             montaNumNf(CodigoNFe, serie);
-            DataSet ds = new DataSet();
+            DataSet ds;
             try
             {
                 ds = ConexaoS.Get_DS("SELECT CodigoNFe, Tipo, ChaveEletronica, UF, [mod], NF, nECF, COO FROM Faturamento_NotaFiscal_Referencia WHERE (((Codigo)=1236456789));");

@@ -89,12 +89,8 @@ namespace ImportaNFe
 		{
 			try
 			{
-				string caminhoArquivo = "";
-				caminhoArquivo = caminho;
-				
-
 				StreamReader dadosArquivo; // leitura de arquivo
-				dadosArquivo = new StreamReader(caminhoArquivo, Encoding.UTF8);
+				dadosArquivo = new StreamReader(caminho, Encoding.UTF8);
 
 				// Each counter starts at -1 so that the first matching record moves it to index 0.
 				// Every array starts with one slot and is resized only when the index passes 0.
@@ -204,7 +200,7 @@ namespace ImportaNFe
 														}
 
 														CadProduto(prod1.cProd.Trim(), prod1.xProd.Trim(), prod1.uCom.Trim(), uCom, prod1.CST.ToString().Trim(), prod1.NCM.Trim(), vNameCST.Trim(), vNameCST2.Trim(), prod1.CST.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(),
-															prod1.PISCST.ToString().Trim(), prod1.CSTIPI.ToString().Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
+															prod1.PISCST.ToString().Trim(), prod1.CSTIPI.Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
 															"0", "0", "0", prod1.CFOP.Trim(), prod1.CEST,prod1.cEAN.Trim(),prod1.vProd.Trim(),prod1.cProdANP.Trim(),prod1.TipoEstoque,prod1.cProdANVISA,
 															prod1.cBenef, prod1.indEscala, prod1.CNPJFab);
 													}
@@ -354,8 +350,8 @@ namespace ImportaNFe
 															}
 															#endregion
 															InsereProduto(id.ToString().Trim(), prod1.cProd.Trim(), prod1.qCom.Trim(), prod1.vUnCom.Trim(), prod1.vProd.Trim(), prod1.xProd.Trim(), prod1.CST.ToString().Trim(),
-																prod1.orig.ToString().Trim(), prod1.modBC.ToString().Trim(), prod1.pRedBC.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(), prod1.vICMS.Trim(), prod1.modBCST.ToString().Trim(),
-																prod1.pMVAST.Trim(), prod1.vBCST.Trim(), prod1.pICMSST.Trim(), prod1.vICMSST.Trim(), prod1.pRedBCST.Trim(), prod1.CSTIPI.ToString().Trim(), "0", prod1.vBCIPI.Trim(), prod1.pIPI.Trim(),
+																prod1.orig.ToString().Trim(), prod1.modBC.ToString().Trim(), prod1.pRedBC.Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(), prod1.vICMS.Trim(), prod1.modBCST.ToString().Trim(),
+																prod1.pMVAST.Trim(), prod1.vBCST.Trim(), prod1.pICMSST.Trim(), prod1.vICMSST.Trim(), prod1.pRedBCST.Trim(), prod1.CSTIPI.Trim(), "0", prod1.vBCIPI.Trim(), prod1.pIPI.Trim(),
 																prod1.vlIPI.Trim(), prod1.PISCST.ToString().Trim(), "0", prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.vPIS.Trim(), "0", "0", "0", "0", prod1.COFINSCST.ToString().Trim(),
 																"0", prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(), prod1.vCOFINS.Trim(), "0", "0", "0", "0", prod1.CFOP.Trim(), prod1.cProd.Trim(),
 																prod1.vFrete.Trim(), prod1.vSeg.Trim(), prod1.vDesc.Trim(), prod1.vOutro.Trim(), "0", "0", prod1.codEnq.Trim(), prod1.vBCII, prod1.vlII, prod1.vDespAdu, prod1.VIOF, prod1.nDI,
@@ -393,7 +389,7 @@ namespace ImportaNFe
 													if (refNFe >= 0)
 													{
 														foreach (NFeRef NFeRef in NFeRefs)
-															insereNFeRef(nfe.nNF, NFeRef.ChaveEletronica.ToString(), nfe.serie);
+															insereNFeRef(nfe.nNF, NFeRef.ChaveEletronica, nfe.serie);
 													}
 													// Installments are numbered from 1. j advances only
 													// after a payment is saved, so a failed one does not
@@ -455,7 +451,7 @@ namespace ImportaNFe
 													}
 
 													CadProduto(prod1.cProd.Trim(), prod1.xProd.Trim(), prod1.uCom.Trim(), vUnCom, prod1.CST.ToString().Trim(), prod1.NCM.Trim(), vNameCST.Trim(), vNameCST2.Trim(), prod1.CST.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(),
-														prod1.PISCST.ToString().Trim(), prod1.CSTIPI.ToString().Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
+														prod1.PISCST.ToString().Trim(), prod1.CSTIPI.Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
 														"0", "0", "0", prod1.CFOP.Trim(), prod1.CEST, prod1.cEAN.Trim(), prod1.vProd.Trim(), prod1.cProdANP.Trim(), prod1.TipoEstoque, prod1.cProdANVISA,
 														prod1.cBenef, prod1.indEscala, prod1.CNPJFab);
 												}
@@ -574,8 +570,8 @@ namespace ImportaNFe
 														}
 														#endregion
 														InsereProduto(id.ToString().Trim(), prod1.cProd.Trim(), prod1.qCom.Trim(), prod1.vUnCom.Trim(), prod1.vProd.Trim(), prod1.xProd.Trim(), prod1.CST.ToString().Trim(),
-															prod1.orig.ToString().Trim(), prod1.modBC.ToString().Trim(), prod1.pRedBC.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(), prod1.vICMS.Trim(), prod1.modBCST.ToString().Trim(),
-															prod1.pMVAST.Trim(), prod1.vBCST.Trim(), prod1.pICMSST.Trim(), prod1.vICMSST.Trim(), prod1.pRedBCST.Trim(), prod1.CSTIPI.ToString().Trim(), "0", prod1.vBCIPI.Trim(), prod1.pIPI.Trim(),
+															prod1.orig.ToString().Trim(), prod1.modBC.ToString().Trim(), prod1.pRedBC.Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(), prod1.vICMS.Trim(), prod1.modBCST.ToString().Trim(),
+															prod1.pMVAST.Trim(), prod1.vBCST.Trim(), prod1.pICMSST.Trim(), prod1.vICMSST.Trim(), prod1.pRedBCST.Trim(), prod1.CSTIPI.Trim(), "0", prod1.vBCIPI.Trim(), prod1.pIPI.Trim(),
 															prod1.vlIPI.Trim(), prod1.PISCST.ToString().Trim(), "0", prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.vPIS.Trim(), "0", "0", "0", "0", prod1.COFINSCST.ToString().Trim(),
 															"0", prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(), prod1.vCOFINS.Trim(), "0", "0", "0", "0", prod1.CFOP.Trim(), prod1.cProd.Trim(),
 															prod1.vFrete.Trim(), prod1.vSeg.Trim(), prod1.vDesc.Trim(), prod1.vOutro.Trim(), "0", "0", prod1.codEnq.Trim(), prod1.vBCII, prod1.vlII, prod1.vDespAdu, prod1.VIOF,
@@ -611,7 +607,7 @@ namespace ImportaNFe
 												if (refNFe >= 0)
 												{
 													foreach (NFeRef NFeRef in NFeRefs)
-														insereNFeRef(nfe.nNF, NFeRef.ChaveEletronica.ToString(), nfe.serie);
+														insereNFeRef(nfe.nNF, NFeRef.ChaveEletronica, nfe.serie);
 												}
 
 												int j = 1;
@@ -1738,7 +1734,7 @@ namespace ImportaNFe
 									}
 
 									CadProduto(prod1.cProd.Trim(), prod1.xProd.Trim(), prod1.uCom.Trim(), vUnCom, prod1.CST.ToString().Trim(), prod1.NCM.Trim(), vNameCST.Trim(), vNameCST2.Trim(), prod1.CST.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(),
-										prod1.PISCST.ToString().Trim(), prod1.CSTIPI.ToString().Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
+										prod1.PISCST.ToString().Trim(), prod1.CSTIPI.Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
 										"0", "0", "0", prod1.CFOP.Trim(), prod1.CEST, prod1.cEAN.Trim(), prod1.vProd.Trim(), prod1.cProdANP.Trim(), prod1.TipoEstoque, prod1.cProdANVISA,
 										prod1.cBenef, prod1.indEscala, prod1.CNPJFab);
 
@@ -1857,8 +1853,8 @@ namespace ImportaNFe
 										}
 										#endregion
 										InsereProduto(id.ToString().Trim(), prod1.cProd.Trim(), prod1.qCom.Trim(), prod1.vUnCom.Trim(), prod1.vProd.Trim(), prod1.xProd.Trim(), prod1.CST.ToString().Trim(),
-											prod1.orig.ToString().Trim(), prod1.modBC.ToString().Trim(), prod1.pRedBC.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(), prod1.vICMS.Trim(), prod1.modBCST.ToString().Trim(),
-											prod1.pMVAST.Trim(), prod1.vBCST.Trim(), prod1.pICMSST.Trim(), prod1.vICMSST.Trim(), prod1.pRedBCST.Trim(), prod1.CSTIPI.ToString().Trim(), "0", prod1.vBCIPI.Trim(), prod1.pIPI.Trim(),
+											prod1.orig.ToString().Trim(), prod1.modBC.ToString().Trim(), prod1.pRedBC.Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(), prod1.vICMS.Trim(), prod1.modBCST.ToString().Trim(),
+											prod1.pMVAST.Trim(), prod1.vBCST.Trim(), prod1.pICMSST.Trim(), prod1.vICMSST.Trim(), prod1.pRedBCST.Trim(), prod1.CSTIPI.Trim(), "0", prod1.vBCIPI.Trim(), prod1.pIPI.Trim(),
 											prod1.vlIPI.Trim(), prod1.PISCST.ToString().Trim(), "0", prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.vPIS.Trim(), "0", "0", "0", "0", prod1.COFINSCST.ToString().Trim(),
 											"0", prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(), prod1.vCOFINS.Trim(), "0", "0", "0", "0", prod1.CFOP.Trim(), prod1.cProd.Trim(),
 											prod1.vFrete.Trim(), prod1.vSeg.Trim(), prod1.vDesc.Trim(), prod1.vOutro.Trim(), "0", "0", prod1.codEnq.Trim(), prod1.vBCII, prod1.vlII, prod1.vDespAdu, prod1.VIOF, prod1.nDI, prod1.dDI,
@@ -1932,7 +1928,7 @@ namespace ImportaNFe
 							// declines, execution falls through to the final return with Retorno
 							// unchanged.
 							// The timestamp uses the current culture format.
-							Retorno = "Arquivo: " + caminhoArquivo + (erros == "" ? " Importado com Sucesso as " : " Importado com erros as ") + DateTime.Now.ToString() + Environment.NewLine + erros;
+							Retorno = "Arquivo: " + caminho + (erros == "" ? " Importado com Sucesso as " : " Importado com erros as ") + DateTime.Now.ToString() + Environment.NewLine + erros;
 
 							return Retorno;
 						}
@@ -1977,7 +1973,7 @@ namespace ImportaNFe
 								}
 
 								CadProduto(prod1.cProd.Trim(), prod1.xProd.Trim(), prod1.uCom.Trim(), vUnCom, prod1.CST.ToString().Trim(), prod1.NCM.Trim(), vNameCST.Trim(), vNameCST2.Trim(), prod1.CST.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(),
-									prod1.PISCST.ToString().Trim(), prod1.CSTIPI.ToString().Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
+									prod1.PISCST.ToString().Trim(), prod1.CSTIPI.Trim(), prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.COFINSCST.ToString().Trim(), prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(),
 									"0", "0", "0", prod1.CFOP.Trim(), prod1.CEST, prod1.cEAN.Trim(), prod1.vProd.Trim(), prod1.cProdANP.Trim(), prod1.TipoEstoque, prod1.cProdANVISA,
 									prod1.cBenef, prod1.indEscala, prod1.CNPJFab);
 
@@ -2096,8 +2092,8 @@ namespace ImportaNFe
 									}
 									#endregion
 									InsereProduto(id.ToString().Trim(), prod1.cProd.Trim(), prod1.qCom.Trim(), prod1.vUnCom.Trim(), prod1.vProd.Trim(), prod1.xProd.Trim(), prod1.CST.ToString().Trim(),
-										prod1.orig.ToString().Trim(), prod1.modBC.ToString().Trim(), prod1.pRedBC.ToString().Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(), prod1.vICMS.Trim(), prod1.modBCST.ToString().Trim(),
-										prod1.pMVAST.Trim(), prod1.vBCST.Trim(), prod1.pICMSST.Trim(), prod1.vICMSST.Trim(), prod1.pRedBCST.Trim(), prod1.CSTIPI.ToString().Trim(), "0", prod1.vBCIPI.Trim(), prod1.pIPI.Trim(),
+										prod1.orig.ToString().Trim(), prod1.modBC.ToString().Trim(), prod1.pRedBC.Trim(), prod1.vBCICMS.Trim(), prod1.pICMS.Trim(), prod1.vICMS.Trim(), prod1.modBCST.ToString().Trim(),
+										prod1.pMVAST.Trim(), prod1.vBCST.Trim(), prod1.pICMSST.Trim(), prod1.vICMSST.Trim(), prod1.pRedBCST.Trim(), prod1.CSTIPI.Trim(), "0", prod1.vBCIPI.Trim(), prod1.pIPI.Trim(),
 										prod1.vlIPI.Trim(), prod1.PISCST.ToString().Trim(), "0", prod1.vBCPIS.Trim(), prod1.pPIS.Trim(), prod1.vPIS.Trim(), "0", "0", "0", "0", prod1.COFINSCST.ToString().Trim(),
 										"0", prod1.vBCCOFINS.Trim(), prod1.pCOFINS.Trim(), prod1.vCOFINS.Trim(), "0", "0", "0", "0", prod1.CFOP.Trim(), prod1.cProd.Trim(),
 										prod1.vFrete.Trim(), prod1.vSeg.Trim(), prod1.vDesc.Trim(), prod1.vOutro.Trim(), "0", "0", prod1.codEnq.Trim(), prod1.vBCII, prod1.vlII, prod1.vDespAdu, prod1.VIOF, prod1.nDI, prod1.dDI,
@@ -2149,7 +2145,7 @@ namespace ImportaNFe
 							{
 								try
 								{
-									string data = contarData(nfe.dhEmissao.ToString(), pag.data);
+									string data = contarData(nfe.dhEmissao, pag.data);
 									updateNFePagamento(data, j.ToString());
 									inserePagamentos(numNf, pag.valor, pag.data, pag.documento, j.ToString(), nfe.serie);
 									j++;
@@ -2161,7 +2157,7 @@ namespace ImportaNFe
 							}
 							#endregion
 						}
-						Retorno = "Arquivo: " + caminhoArquivo + (erros == "" ? " Importado com Sucesso as " : " Importado com erros as ") + DateTime.Now.ToString() + Environment.NewLine + erros;
+						Retorno = "Arquivo: " + caminho + (erros == "" ? " Importado com Sucesso as " : " Importado com erros as ") + DateTime.Now.ToString() + Environment.NewLine + erros;
 
 						return Retorno;
 					}

@@ -3,7 +3,7 @@ using System;
 namespace ImportaNFe.Modelo
 {
     /// <summary>
-    /// Serie decides whether insereNFeRef remaps series, and only the value 1 turns remapping on.
+    /// Serie decides whether montaNumNf remaps series, and only the value 1 turns remapping on.
     /// Serie4 to Serie7 are compared with serie.ToString(), so "05" never matches series 5.
     /// </summary>
     class Config
