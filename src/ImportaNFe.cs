@@ -163,15 +163,9 @@ namespace ImportaNFe
 												{
 													try
 													{
-														// Both quantities parse with the current culture and
-														// stay 0 on failure. A positive value is scaled down
-														// by 1000, so "12500" becomes 12.5.
-														float qtrib = 0;
-														float.TryParse(prod1.qTrib, out qtrib);
-														if (qtrib > 0)
-														{
-															qtrib = qtrib / 1000;
-														}
+														// vUnCom parses with the current culture and stays 0
+														// on failure. A positive value is scaled down by 1000,
+														// so "12500" becomes 12.5.
 														float uCom = 0;
 														float.TryParse(prod1.vUnCom, out uCom);
 
@@ -255,22 +249,6 @@ namespace ImportaNFe
 													{
 														try
 														{
-															float qtrib = 0;
-															float.TryParse(prod1.qTrib, out qtrib);
-															if (qtrib > 0)
-															{
-																qtrib = qtrib / 1000;
-															}
-															float uCom = 0;
-															float.TryParse(prod1.vUnCom, out uCom);
-															if (uCom > 0)
-															{
-																uCom = uCom / 1000;
-															}
-
-															//name CSTs
-															string vNameCST = prod1.CST.ToString();
-															string vNameCST2 = prod1.CST.ToString();
 															#region DIVERSOS
 
 															// The overrides are applied to the in-memory item
@@ -282,9 +260,6 @@ namespace ImportaNFe
 															{
 																if (ImpostosEdit.mudaICMS)
 																{
-																	vNameCST = ImpostosEdit.CSTICMS;
-																	vNameCST2 = ImpostosEdit.CSTICMS;
-
 																	// int.TryParse writes 0 into the CST when the
 																	// override text is not numeric.
 																	int.TryParse(ImpostosEdit.CSTICMS, out prod1.CST);
@@ -299,9 +274,6 @@ namespace ImportaNFe
 
 																if (ImpostosEdit.mudaICMSST)
 																{
-																	vNameCST = ImpostosEdit.CSTICMS;
-																	vNameCST2 = ImpostosEdit.CSTICMS;
-
 																	int.TryParse(ImpostosEdit.CSTICMS, out prod1.CST);
 																	prod1.pICMSST = ImpostosEdit.PERICMSST;
 																	prod1.pRedBCST = ImpostosEdit.PREDBCST;
@@ -425,12 +397,6 @@ namespace ImportaNFe
 											{
 												try
 												{
-													float qtrib = 0;
-													float.TryParse(prod1.qTrib, out qtrib);
-													if (qtrib > 0)
-													{
-														qtrib = qtrib / 1000;
-													}
 													float vUnCom = 0;
 													float.TryParse(prod1.vUnCom, out vUnCom);
 													if (vUnCom > 0)
@@ -491,32 +457,12 @@ namespace ImportaNFe
 												{
 													try
 													{
-														float qtrib = 0;
-														float.TryParse(prod1.qTrib, out qtrib);
-														if (qtrib > 0)
-														{
-															qtrib = qtrib / 1000;
-														}
-														float uCom = 0;
-														float.TryParse(prod1.vUnCom, out uCom);
-														if (uCom > 0)
-														{
-															uCom = uCom / 1000;
-														}
-
-														//name CSTs
-														string vNameCST = prod1.CST.ToString();
-														string vNameCST2 = prod1.CST.ToString();
-
 														#region DIVERSOS
 
 														if (ImpostosEdit.mudaImpostos)
 														{
 															if (ImpostosEdit.mudaICMS)
 															{
-																vNameCST = ImpostosEdit.CSTICMS;
-																vNameCST2 = ImpostosEdit.CSTICMS;
-
 																int.TryParse(ImpostosEdit.CSTICMS, out prod1.CST);
 																prod1.pRedBC = ImpostosEdit.BCICMS;
 																prod1.pICMS = ImpostosEdit.PERICMS;
@@ -526,9 +472,6 @@ namespace ImportaNFe
 
 															if (ImpostosEdit.mudaICMSST)
 															{
-																vNameCST = ImpostosEdit.CSTICMS;
-																vNameCST2 = ImpostosEdit.CSTICMS;
-
 																int.TryParse(ImpostosEdit.CSTICMS, out prod1.CST);
 																prod1.pICMSST = ImpostosEdit.PERICMSST;
 																prod1.pRedBCST = ImpostosEdit.PREDBCST;
@@ -863,13 +806,11 @@ namespace ImportaNFe
 								case "E02":
 									// E02 and E03 both fill dest.CPF, so whichever comes later in
 									// the block wins.
-									dest.CPF = campos[1].ToString().TrimStart(new char[] { }).TrimEnd(new char[] { }).Trim().Replace(" ", "");
-									System.Text.RegularExpressions.Regex.Replace(dest.CPF, @"\s+", "");
+									dest.CPF = campos[1].ToString().Trim().Replace(" ", "");
 									break;
 
 								case "E03":
-									dest.CPF = campos[1].ToString().TrimStart(new char[] { }).TrimEnd(new char[] { }).Trim().Replace(" ", "");
-									System.Text.RegularExpressions.Regex.Replace(dest.CPF, @"\s+", "");
+									dest.CPF = campos[1].ToString().Trim().Replace(" ", "");
 									break;
 
 								case "E05":
@@ -917,7 +858,7 @@ namespace ImportaNFe
 										prods[prod].cProd = campos[1].ToString();
 									}
 
-									prods[prod].cEAN = campos[2].ToString().Trim().TrimStart(new char[] { });
+									prods[prod].cEAN = campos[2].ToString().Trim();
 
 									if (campos[3].ToString().Length > 120)
 									{
@@ -960,7 +901,7 @@ namespace ImportaNFe
 										prods[prod].vUnCom = campos[9].ToString();
 										prods[prod].vProd = campos[10].ToString();
 
-										prods[prod].cEANTrib = campos[11].ToString().Trim().TrimStart(new char[] { });
+										prods[prod].cEANTrib = campos[11].ToString().Trim();
 										prods[prod].uTrib = campos[12].ToString();
 										prods[prod].qTrib = campos[13].ToString();
 										prods[prod].vUnTrib = campos[14].ToString().Trim();
@@ -998,7 +939,7 @@ namespace ImportaNFe
 										prods[prod].vUnCom = campos[10].ToString();
 										prods[prod].vProd = campos[11].ToString();
 
-										prods[prod].cEANTrib = campos[12].ToString().Trim().TrimStart(new char[] { });
+										prods[prod].cEANTrib = campos[12].ToString().Trim();
 										prods[prod].uTrib = campos[13].ToString();
 										prods[prod].qTrib = campos[14].ToString();
 										prods[prod].vUnTrib = campos[15].ToString();
@@ -1709,12 +1650,6 @@ namespace ImportaNFe
 							{
 								try
 								{
-									float qtrib = 0;
-									float.TryParse(prod1.qTrib, out qtrib);
-									if (qtrib > 0)
-									{
-										qtrib = qtrib / 1000;
-									}
 									float vUnCom = 0;
 									float.TryParse(prod1.vUnCom, out vUnCom);
 									if (vUnCom > 0)
@@ -1775,31 +1710,12 @@ namespace ImportaNFe
 								{
 									try
 									{
-										float qtrib = 0;
-										float.TryParse(prod1.qTrib, out qtrib);
-										if (qtrib > 0)
-										{
-											qtrib = qtrib / 1000;
-										}
-										float vUnCom = 0;
-										float.TryParse(prod1.vUnCom, out vUnCom);
-										if (vUnCom > 0)
-										{
-											vUnCom = vUnCom / 1000;
-										}
-
-										//name CSTs
-										string vNameCST = prod1.CST.ToString();
-										string vNameCST2 = prod1.CST.ToString();
 										#region DIVERSOS
 
 										if (ImpostosEdit.mudaImpostos)
 										{
 											if (ImpostosEdit.mudaICMS)
 											{
-												vNameCST = ImpostosEdit.CSTICMS;
-												vNameCST2 = ImpostosEdit.CSTICMS;
-
 												int.TryParse(ImpostosEdit.CSTICMS, out prod1.CST);
 												prod1.pRedBC = ImpostosEdit.BCICMS;
 												prod1.pICMS = ImpostosEdit.PERICMS;
@@ -1809,9 +1725,6 @@ namespace ImportaNFe
 
 											if (ImpostosEdit.mudaICMSST)
 											{
-												vNameCST = ImpostosEdit.CSTICMS;
-												vNameCST2 = ImpostosEdit.CSTICMS;
-
 												int.TryParse(ImpostosEdit.CSTICMS, out prod1.CST);
 												prod1.pICMSST = ImpostosEdit.PERICMSST;
 												prod1.pRedBCST = ImpostosEdit.PREDBCST;
@@ -1948,12 +1861,6 @@ namespace ImportaNFe
 						{
 							try
 							{
-								float qtrib = 0;
-								float.TryParse(prod1.qTrib, out qtrib);
-								if (qtrib > 0)
-								{
-									qtrib = qtrib / 1000;
-								}
 								float vUnCom = 0;
 								float.TryParse(prod1.vUnCom, out vUnCom);
 								if (vUnCom > 0)
@@ -2015,31 +1922,12 @@ namespace ImportaNFe
 							{
 								try
 								{
-									float qtrib = 0;
-									float.TryParse(prod1.qTrib, out qtrib);
-									if (qtrib > 0)
-									{
-										qtrib = qtrib / 1000;
-									}
-									float vUnCom = 0;
-									float.TryParse(prod1.vUnCom, out vUnCom);
-									if (vUnCom > 0)
-									{
-										vUnCom = vUnCom / 1000;
-									}
-
-									//name CSTs
-									string vNameCST = prod1.CST.ToString();
-									string vNameCST2 = prod1.CST.ToString();
 									#region DIVERSOS
 
 									if (ImpostosEdit.mudaImpostos)
 									{
 										if (ImpostosEdit.mudaICMS)
 										{
-											vNameCST = ImpostosEdit.CSTICMS;
-											vNameCST2 = ImpostosEdit.CSTICMS;
-
 											int.TryParse(ImpostosEdit.CSTICMS, out prod1.CST);
 											prod1.pRedBC = ImpostosEdit.BCICMS;
 											prod1.pICMS = ImpostosEdit.PERICMS;
@@ -2049,9 +1937,6 @@ namespace ImportaNFe
 
 										if (ImpostosEdit.mudaICMSST)
 										{
-											vNameCST = ImpostosEdit.CSTICMS;
-											vNameCST2 = ImpostosEdit.CSTICMS;
-
 											int.TryParse(ImpostosEdit.CSTICMS, out prod1.CST);
 											prod1.pICMSST = ImpostosEdit.PERICMSST;
 											prod1.pRedBCST = ImpostosEdit.PREDBCST;
